@@ -90,13 +90,13 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             switch (altitudeRef[0])
             {
                 case 0:
-                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.SeaLevel;
+                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.SeaLevelOrAbove;
                     break;
                 case 1:
-                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.SeaLevelReference;
+                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.BelowSeaLevel;
                     break;
                 default:
-                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.Unspecified;
+                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.Other;
                     break;
             }
 
@@ -106,30 +106,30 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
 
             _gpsData.Satellites = this.GetExifStringValue(ExifProperty.GPSSatellites);
 
-            _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.Undefined;
+            _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.Other;
             string status = this.GetExifStringValue(ExifProperty.GPSStatus);
             if (!string.IsNullOrEmpty(status))
             {
                 // Status letters are compared case-insensitively; any other non-empty value maps
-                // to Other, while a missing or empty tag stays Undefined.
+                // to Other, and so does a missing or empty tag.
                 switch (status.ToUpperInvariant())
                 {
-                    case "A": _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.ActiveInTransit; break;
-                    case "V": _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.Void; break;
+                    case "A": _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.InProgress; break;
+                    case "V": _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.Interoperability; break;
                     default: _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.Other; break;
                 }
             }
 
             var measureMode = this.GetExifStringValue(ExifProperty.GPSMeasureMode);
-            _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.Undefined;
+            _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.Other;
             if (!string.IsNullOrEmpty(measureMode))
             {
                 // Measure mode is compared as the exact string, so only "2" and "3" are recognised
                 // and anything else non-empty becomes Other.
                 switch (measureMode)
                 {
-                    case "2": _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.GPS2D; break;
-                    case "3": _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.GPS3D; break;
+                    case "2": _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.TwoDimensional; break;
+                    case "3": _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.ThreeDimensional; break;
                     default: _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.Other; break;
                 }
             }

@@ -1,0 +1,52 @@
+using System;
+using System.Drawing;
+using Quadalia.DotNetLibrary.ImageLibrary;
+using Quadalia.DotNetLibrary.ProtocolLibrary.GPS;
+using Xunit;
+
+namespace Quadalia.DotNetLibrary.Tests
+{
+    public class ExifTests
+    {
+        [Fact]
+        public void ReadsCameraTagsFromPhoto()
+        {
+            Exif exif = new ImageUtility(ImageUtilityTests.Photo).Exif;
+
+            Assert.Equal("Quadalia", exif.Make);
+            Assert.Equal("TestCam 1", exif.Model);
+            Assert.Equal(TiffOrientation.TopLeft, exif.Orientation);
+            Assert.Equal(72m, exif.XResolution.ToDecimal());
+            Assert.Equal(TiffResolutionUnit.Inches, exif.ResolutionUnit);
+            Assert.Equal(new DateTime(2008, 7, 14, 13, 45, 9), exif.DateTimeOriginal);
+            Assert.Equal(ExifColorSpace.sRGB, exif.ColorSpace);
+        }
+
+        [Fact]
+        public void ReadsGpsDataFromPhoto()
+        {
+            GPSData gps = new ImageUtility(ImageUtilityTests.Photo).Exif.GPSData;
+
+            Assert.Equal("33°51'25.5\"S", gps.Latitude.ToString());
+            Assert.Equal("70°40'12\"W", gps.Longitude.ToString());
+            Assert.Equal(GPSAltitudeRef.BelowSeaLevel, gps.AltitudeRef);
+            Assert.Equal(123.45m, gps.Altitude);
+            Assert.Equal(GPSStatus.InProgress, gps.Status);
+            Assert.Equal(GPSMeasureMode.ThreeDimensional, gps.MeasureMode);
+            Assert.Equal("WGS-84", gps.MapDatum);
+            Assert.Equal(new DateTime(2008, 7, 14, 11, 45, 9), gps.UtcDateTimeStamp);
+        }
+
+        [Fact]
+        public void ImageWithoutExifGivesNullsAndNotSpecified()
+        {
+            var exif = new Exif(new Bitmap(16, 16));
+
+            Assert.Null(exif.Make);
+            Assert.Null(exif.DateTimeOriginal);
+            Assert.Equal(TiffOrientation.NotSpecified, exif.Orientation);
+            Assert.Equal(ExifColorSpace.NotSpecified, exif.ColorSpace);
+            Assert.Null(exif.GPSData);
+        }
+    }
+}
