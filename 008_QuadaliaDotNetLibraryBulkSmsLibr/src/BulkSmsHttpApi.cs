@@ -24,7 +24,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
         public static SendSmsStatus SendSms(SendSmsInfo sendSmsInfo)
         {
             // Each call builds a new wrapper; no connection state is kept between sends.
-            Uri myUri = new Uri(url);
+            Uri myUri = new Uri(System.Configuration.ConfigurationManager.AppSettings["BulkSmsHttpApiUrl"] ?? url);
 
             HttpWrapper post = new HttpWrapper(myUri);
 
