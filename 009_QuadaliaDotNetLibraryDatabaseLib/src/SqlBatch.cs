@@ -47,17 +47,15 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
 
 			using( StreamReader reader = new StreamReader(fileName))
 			{
-				// ExecuteReader returns a reader that is never closed here, so the connection
-				// stays open until it is collected; the file is sent as one command, so a GO line
-				// in it is not split.
-				_sqlDataWrapper.ExecuteReader(reader.ReadToEnd(), System.Data.CommandType.Text);
+				// The file runs as one script in its own transaction, split on its GO lines.
+				ExecuteSqlBatchesInTransaction(new[] { reader.ReadToEnd() });
 			}
 		}
 
 
 		/// <summary>
-		/// All commands share one connection and one transaction; a failure in any of them rolls
-		/// back every earlier one.
+		/// All scripts share one connection and one transaction, each split on its GO lines; a
+		/// failure in any of them rolls back every earlier one.
 		/// </summary>
 		public void ExecuteSqlBatchesInTransaction( string[] sqlCommands )
 		{
@@ -74,7 +72,7 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
 				
 				foreach (var command in sqlCommands)
 				{
-					_sqlDataWrapper.ExecuteTransactionalSqlCommand(transaction, command);
+					ExecuteSqlBatch(transaction, command);
 				}
 
 				transaction.Commit();

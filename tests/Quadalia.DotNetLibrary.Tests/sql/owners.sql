@@ -1,0 +1,2 @@
+CREATE ROLE [owners]
+GO
