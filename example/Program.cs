@@ -53,17 +53,18 @@ namespace Quadalia.DotNetLibrary.Example
             Console.WriteLine("Roles in ExampleShop: " + string.Join(", ", shop.Roles.ListRoles()));
 
             // 4. The web application in example/web, hosted in this process.
-            var host = (WebHost)ApplicationHost.CreateApplicationHost(typeof(WebHost), "/", Path.Combine(exampleDirectory, "web"));
-            Console.WriteLine(host.ConfigureAndRender(Path.Combine(exampleDirectory, "defaults"), imagePath));
+            string webDirectory = Path.Combine(exampleDirectory, "web");
+            var host = (WebHost)ApplicationHost.CreateApplicationHost(typeof(WebHost), "/", webDirectory);
+            Console.WriteLine(host.ConfigureAndRender(Path.Combine(exampleDirectory, "defaults"), webDirectory, imagePath));
         }
     }
 
     /// <summary>Runs inside the web application's AppDomain.</summary>
     public class WebHost : MarshalByRefObject
     {
-        public string ConfigureAndRender(string defaultConfigDirectory, string imagePath)
+        public string ConfigureAndRender(string defaultConfigDirectory, string webDirectory, string imagePath)
         {
-            WebConfiguration.ConfigureApplication(defaultConfigDirectory, HttpRuntime.AppDomainAppPath.TrimEnd('/'), "/", true);
+            WebConfiguration.ConfigureApplication(defaultConfigDirectory, webDirectory, "/", true);
 
             var page = new StringWriter();
             HttpRuntime.ProcessRequest(new SimpleWorkerRequest("Default.aspx", "image=" + Uri.EscapeDataString(imagePath), page));

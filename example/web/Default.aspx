@@ -11,7 +11,7 @@
     <form runat="server">
         <quadalia:ThumbnailImage ID="Thumbnail" runat="server" ThumbnailWidth="120" ThumbnailHeight="90" />
         <quadalia:CheckBox ID="Approved" runat="server" Text="Approved" />
-        <asp:Label ID="Greeting" runat="server" Text="<%$ AppSettings:Greeting %>" />
+        <asp:Label ID="Greeting" runat="server" Text="Made with the Quadalia .NET Library" />
     </form>
 </body>
 </html>

@@ -31,8 +31,8 @@ namespace Quadalia.DotNetLibrary.Tests
         {
             var imageUtility = new ImageUtility(Photo);
 
-            using (var thumbnail = imageUtility.CreateThumbnail(60, 300))
-                Assert.Equal(new Size(60, 45), thumbnail.Size);
+            using (var thumbnail = imageUtility.CreateThumbnail(300, 60))
+                Assert.Equal(new Size(80, 60), thumbnail.Size);
             using (var thumbnail = imageUtility.CreateThumbnail(1000, 1000))
                 Assert.Equal(new Size(160, 120), thumbnail.Size);
         }
