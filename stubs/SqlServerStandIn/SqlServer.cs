@@ -207,10 +207,8 @@ namespace SqlServerStandIn
             {
                 int parameterNameLength = message[at] * 2;
                 string name = Unicode(message, at + 1, parameterNameLength);
-                at += 1 + parameterNameLength + 1;
-                if (message[at] != 0xE7)
-                    return new Tokens().Error(8016, "The incoming RPC request has an unsupported parameter type.").Done(0xFE, 0x02, 0).ToArray();
-                at += 1 + 2 + Collation.Length;
+                // Name, status byte, then the NVARCHAR type info: 0xE7, maximum length, collation.
+                at += 1 + parameterNameLength + 1 + 1 + 2 + Collation.Length;
                 int valueLength = BitConverter.ToUInt16(message, at);
                 parameters[name] = valueLength == 0xFFFF ? null : Unicode(message, at + 2, valueLength);
                 at += 2 + (valueLength == 0xFFFF ? 0 : valueLength);
@@ -227,6 +225,7 @@ namespace SqlServerStandIn
             return new Tokens().Byte(0x79).Int(0).Done(0xFE, 0, 0).ToArray();
         }
 
+        /// <summary>Request 5 begins a transaction, 7 commits it and 8 rolls it back.</summary>
         private byte[] TransactionRequest(Session session, byte[] message)
         {
             int request = BitConverter.ToUInt16(message, AllHeaders(message));
@@ -239,15 +238,13 @@ namespace SqlServerStandIn
                     session.Transaction = _catalog.Copy();
                     reply.EnvChange(8, descriptor, new byte[] { 0 });
                 }
-                else if (request == 7 || request == 8)
+                else
                 {
                     if (request == 7 && session.Transaction != null)
                         _catalog = session.Transaction;
                     session.Transaction = null;
                     reply.EnvChange(request == 7 ? 10 : 9, new byte[] { 0 }, descriptor);
                 }
-                else
-                    return reply.Error(3933, "The transaction manager request is not supported.").Done(0xFD, 0x02, 0).ToArray();
             }
             return reply.Done(0xFD, 0, 0).ToArray();
         }
