@@ -10,7 +10,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
   public static class BulkSmsHttpApi
   {
     private const string url =
-      "http://www.bulksms.co.uk:5567/eapi/submission/send_sms/2/2.0";
+      "https://www.bulksms.co.uk/eapi/submission/send_sms/2/2.0";
 
     public static SendSmsStatus SendSms(SendSmsInfo sendSmsInfo)
     {
@@ -42,7 +42,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
         {
           if (tmp.Length > 0)
             tmp += ",";
-          tmp += recipient;
+          tmp += HttpUtility.UrlEncode(recipient);
         }
         sb.Append("&msisdn=" + tmp);
       }
@@ -64,7 +64,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
       if (sendSmsInfo.DataCodingAlphabet !=
         DataCodingAlphabetOption.Default)
         sb.Append(
-          "&dca=" + sendSmsInfo.DataCodingAlphabet);
+          "&dca=" + sendSmsInfo.DataCodingAlphabet.ToString().Substring(3).ToLowerInvariant());
       if (sendSmsInfo.WantReport)
         sb.Append("&want_report=1");
       if (sendSmsInfo.RoutingGroup != RoutingGroupOption.Default)
@@ -82,7 +82,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
       if (sendSmsInfo.StripDuplicateRecipients)
         sb.Append("&strip_dup_recipients=1");
       if (sendSmsInfo.StopDupId.HasValue)
-        sb.Append("&stop_dup_recipients=" + sendSmsInfo.StopDupId);
+        sb.Append("&stop_dup_id=" + sendSmsInfo.StopDupId);
       if (sendSmsInfo.SendTime.HasValue)
       {
         sb.Append(
@@ -105,12 +105,10 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
             "&concat_text_sms_max_parts=" +
             sendSmsInfo.MaxConcatenatedMessageParts);
       }
-      string uriStr =
-        url + "?" + sb.ToString();
-      Uri uri = new Uri(uriStr);
+      Uri uri = new Uri(url);
       HttpWrapper httpWrapper =
         new HttpWrapper(uri);
-      string rsp = httpWrapper.Get();
+      string rsp = httpWrapper.Post(sb.ToString());
       string rspText = rsp;
       string[] tmps = rspText.Split('|');
       if (
