@@ -32,25 +32,12 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // snapshot rather than asking GDI+ each time.
             _propertyIdList = _bitmap.PropertyIdList;
 
-            // GPS data is parsed eagerly, only when the version tag is present; any missing or
-            // malformed GPS tag makes the constructor throw, so an image with a partial GPS block
-            // cannot be wrapped at all.
+            // GPS data is parsed eagerly, only when the version tag is present; a missing
+            // reference or altitude tag leaves its value unset, while a malformed GPS tag makes
+            // the constructor throw.
             if (PropertyExists(ExifProperty.GPSVersionId))
             {
                 this.ReadGpsTagData();
-            }
-        }
-
-        /// <summary>
-        /// Finalizes the <see cref="T:Exif"/> so that unmanaged resources can be cleaned up when the GC decides to collect the instance.
-        /// </summary>
-        ~Exif()
-        {
-            // This instance disposes a bitmap it did not create; a caller still using that bitmap
-            // after this object is collected will find it disposed.
-            if (_bitmap != null)
-            {
-                _bitmap.Dispose();
             }
         }
 
@@ -66,43 +53,56 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             string latitudeRef = this.GetExifStringValue(ExifProperty.GPSLatitudeRef);
             // Only the first character of the reference tag is parsed as a GPSReference name, so a
             // value like "N" or "S" must match an enum member exactly; an unknown letter throws
-            // and an empty string throws from Substring.
-            var latitudeReference = (Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference)Enum.Parse(typeof(Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference), latitudeRef.Substring(0, 1));
-            var latitude = this.GetExifRationalValue(ExifProperty.GPSLatitude);
-            // Degrees and minutes are truncated to whole numbers while seconds keep their
-            // fraction; for 51/1, 30/1, 2550/100 this gives 51, 30 and 25.5.
-            int latDegrees = (int)latitude[0].ToDecimal();
-            int latMinutes = (int)latitude[1].ToDecimal();
-            decimal latSeconds = latitude[2].ToDecimal();
-            _gpsData.Latitude = new Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSPosition(latDegrees, latMinutes, latSeconds, latitudeReference);
+            // and an empty string throws from Substring. Without the tag Latitude stays null.
+            if (latitudeRef != null)
+            {
+                var latitudeReference = (Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference)Enum.Parse(typeof(Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference), latitudeRef.Substring(0, 1));
+                var latitude = this.GetExifRationalValue(ExifProperty.GPSLatitude);
+                // Degrees and minutes are truncated to whole numbers while seconds keep their
+                // fraction; for 51/1, 30/1, 2550/100 this gives 51, 30 and 25.5.
+                int latDegrees = (int)latitude[0].ToDecimal();
+                int latMinutes = (int)latitude[1].ToDecimal();
+                decimal latSeconds = latitude[2].ToDecimal();
+                _gpsData.Latitude = new Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSPosition(latDegrees, latMinutes, latSeconds, latitudeReference);
+            }
 
             string longitudeRef = this.GetExifStringValue(ExifProperty.GPSLongitudeRef);
-            var longitudeReference = (Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference)Enum.Parse(typeof(Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference), longitudeRef.Substring(0, 1));
-            var longitude = this.GetExifRationalValue(ExifProperty.GPSLongitude);
-            int longDegrees = (int)longitude[0].ToDecimal();
-            int longMinutes = (int)longitude[1].ToDecimal();
-            decimal longSeconds = longitude[2].ToDecimal();
-            _gpsData.Longitude = new Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSPosition(longDegrees, longMinutes, longSeconds, longitudeReference);
+            if (longitudeRef != null)
+            {
+                var longitudeReference = (Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference)Enum.Parse(typeof(Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference), longitudeRef.Substring(0, 1));
+                var longitude = this.GetExifRationalValue(ExifProperty.GPSLongitude);
+                int longDegrees = (int)longitude[0].ToDecimal();
+                int longMinutes = (int)longitude[1].ToDecimal();
+                decimal longSeconds = longitude[2].ToDecimal();
+                _gpsData.Longitude = new Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSPosition(longDegrees, longMinutes, longSeconds, longitudeReference);
+            }
 
             var altitudeRef = this.GetExifBytesValue(ExifProperty.GPSAltitudeRef);
-            // A missing altitude reference tag gives a null array and this index throws, so the
-            // altitude tags are required once the version tag exists.
-            switch (altitudeRef[0])
+            // A missing altitude reference tag leaves AltitudeRef at SeaLevelOrAbove, the EXIF
+            // default.
+            if (altitudeRef != null)
             {
-                case 0:
-                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.SeaLevelOrAbove;
-                    break;
-                case 1:
-                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.BelowSeaLevel;
-                    break;
-                default:
-                    _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.Other;
-                    break;
+                switch (altitudeRef[0])
+                {
+                    case 0:
+                        _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.SeaLevelOrAbove;
+                        break;
+                    case 1:
+                        _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.BelowSeaLevel;
+                        break;
+                    default:
+                        _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.Other;
+                        break;
+                }
             }
 
             var altitude = this.GetExifRationalValue(ExifProperty.GPSAltitude);
-            // Only the first rational is used; for 12345/100 the altitude is 123.45.
-            _gpsData.Altitude = altitude[0].ToDecimal();
+            // Only the first rational is used; for 12345/100 the altitude is 123.45. A missing
+            // altitude tag leaves Altitude at 0.
+            if (altitude != null)
+            {
+                _gpsData.Altitude = altitude[0].ToDecimal();
+            }
 
             _gpsData.Satellites = this.GetExifStringValue(ExifProperty.GPSSatellites);
 
@@ -257,9 +257,14 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         {
             if (this.PropertyExists(property))
             {
-                byte[] bytes = _bitmap.GetPropertyItem((int)property).Value;
-                // Only the first four bytes are read, in machine byte order; a SHORT-typed tag
-                // holding two bytes throws here.
+                PropertyItem propertyItem = _bitmap.GetPropertyItem((int)property);
+                byte[] bytes = propertyItem.Value;
+                // Only the first value is read, in machine byte order: two bytes for a SHORT-typed
+                // tag, which such tags as ImageWidth may be, and four bytes otherwise.
+                if (propertyItem.Type == (short)ExifPropertyItemType.ArrayOfUnsignedShortInt16)
+                {
+                    return BitConverter.ToUInt16(bytes, 0);
+                }
                 return BitConverter.ToInt32(bytes, 0);
             }
             return null;
@@ -310,7 +315,14 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // becomes "2008-07-14 13:45:09", where the time part is the space plus eight
             // characters taken after the first space.
             var dateString2 = dateString.Substring(0, pos).Replace(":", "-") + dateString.Substring(pos, 9);
-            return DateTime.Parse(dateString2, CultureInfo.InvariantCulture);
+            // Digits that fit the pattern but not the calendar, such as the all-zero date that a
+            // camera without a set clock writes, give null.
+            DateTime date;
+            if (!DateTime.TryParse(dateString2, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            {
+                return null;
+            }
+            return date;
         }
 
         /// <summary>
@@ -462,20 +474,27 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         /// Gets the XResolution value.
         /// </summary>
         /// <value>The XResolution value.</value>
-        public ExifRational XResolution
+        public ExifRational? XResolution
         {
-            // Throws when the tag is absent, because the null array is indexed; the same holds for
-            // YResolution.
-            get { return (this.GetExifRationalValue(ExifProperty.XResolution)[0]); }
+            // Null when the tag is absent; the same holds for YResolution.
+            get
+            {
+                var xResolution = this.GetExifRationalValue(ExifProperty.XResolution);
+                return xResolution == null ? (ExifRational?)null : xResolution[0];
+            }
         }
 
         /// <summary>
         /// Gets the YResolution value.
         /// </summary>
         /// <value>The YResolution value.</value>
-        public ExifRational YResolution
+        public ExifRational? YResolution
         {
-            get { return (this.GetExifRationalValue(ExifProperty.YResolution)[0]); }
+            get
+            {
+                var yResolution = this.GetExifRationalValue(ExifProperty.YResolution);
+                return yResolution == null ? (ExifRational?)null : yResolution[0];
+            }
         }
 
         /// <summary>

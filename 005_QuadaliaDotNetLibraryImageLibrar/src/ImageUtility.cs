@@ -41,9 +41,12 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         /// </summary>
         ~ImageUtility()
         {
-            // Throws NullReferenceException when constructed with a null bitmap, and also disposes
-            // a bitmap supplied by the caller.
-            _bitmap.Dispose();
+            // Only a bitmap loaded from the file is this instance's own; a bitmap supplied by the
+            // caller, or null, is left alone.
+            if (_bitmapFilename != null)
+            {
+                _bitmap.Dispose();
+            }
         }
 
         /// <summary>
@@ -94,8 +97,8 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             {
                 if (_exif == null)
                 {
-                    // The Exif instance is cached and shares the same bitmap, and its finalizer
-                    // disposes that bitmap as well.
+                    // The Exif instance is cached and shares the same bitmap, which Exif never
+                    // disposes.
                     _exif = new Exif(this.Bitmap);
                 }
                 return _exif;
@@ -152,10 +155,10 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
                 Directory.CreateDirectory(directoryToWriteTo);
             }
 
-            var thumbnailBitmap = CreateThumbnail(width, height, interpolationMode);
-            thumbnailBitmap.Save(thumbnailFilePath, ImageFormat.Jpeg);
-            // The thumbnail is not disposed when Save throws.
-            thumbnailBitmap.Dispose();
+            using (var thumbnailBitmap = CreateThumbnail(width, height, interpolationMode))
+            {
+                thumbnailBitmap.Save(thumbnailFilePath, ImageFormat.Jpeg);
+            }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Text;
 using Quadalia.DotNetLibrary.ImageLibrary;
 using Quadalia.DotNetLibrary.ProtocolLibrary.GPS;
 using Xunit;
@@ -16,7 +17,7 @@ namespace Quadalia.DotNetLibrary.Tests
             Assert.Equal("Quadalia", exif.Make);
             Assert.Equal("TestCam 1", exif.Model);
             Assert.Equal(TiffOrientation.TopLeft, exif.Orientation);
-            Assert.Equal(72m, exif.XResolution.ToDecimal());
+            Assert.Equal(72m, exif.XResolution.Value.ToDecimal());
             Assert.Equal(TiffResolutionUnit.Inches, exif.ResolutionUnit);
             Assert.Equal(new DateTime(2008, 7, 14, 13, 45, 9), exif.DateTimeOriginal);
             Assert.Equal(ExifColorSpace.sRGB, exif.ColorSpace);
@@ -46,7 +47,35 @@ namespace Quadalia.DotNetLibrary.Tests
             Assert.Null(exif.DateTimeOriginal);
             Assert.Equal(TiffOrientation.NotSpecified, exif.Orientation);
             Assert.Equal(ExifColorSpace.NotSpecified, exif.ColorSpace);
+            Assert.Null(exif.XResolution);
             Assert.Null(exif.GPSData);
+        }
+
+        [Fact]
+        public void MissingGpsTagsZeroDateAndShortWidthAreReadWithoutThrowing()
+        {
+            var bitmap = new Bitmap(ImageUtilityTests.Photo);
+            bitmap.RemovePropertyItem((int)ExifProperty.GPSLongitudeRef);
+            bitmap.RemovePropertyItem((int)ExifProperty.GPSAltitudeRef);
+            bitmap.RemovePropertyItem((int)ExifProperty.GPSAltitude);
+            var item = bitmap.GetPropertyItem((int)ExifProperty.DateTimeOriginal);
+            item.Value = Encoding.ASCII.GetBytes("0000:00:00 00:00:00\0");
+            item.Len = item.Value.Length;
+            bitmap.SetPropertyItem(item);
+            item.Id = (int)ExifProperty.ImageWidth;
+            item.Type = 3;
+            item.Value = BitConverter.GetBytes((ushort)40000);
+            item.Len = 2;
+            bitmap.SetPropertyItem(item);
+
+            var exif = new Exif(bitmap);
+
+            Assert.Equal("33°51'25.5\"S", exif.GPSData.Latitude.ToString());
+            Assert.Null(exif.GPSData.Longitude);
+            Assert.Equal(GPSAltitudeRef.SeaLevelOrAbove, exif.GPSData.AltitudeRef);
+            Assert.Equal(0m, exif.GPSData.Altitude);
+            Assert.Null(exif.DateTimeOriginal);
+            Assert.Equal(40000, exif.ImageWidth);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Quadalia.DotNetLibrary.ImageLibrary;
 using Xunit;
 
@@ -47,6 +48,25 @@ namespace Quadalia.DotNetLibrary.Tests
             Assert.Equal(20, hash.Length);
             Assert.Equal(Convert.ToBase64String(hash), imageUtility.ComputeBase64Hash());
             Assert.NotEqual(hash, new ImageUtility(new Bitmap(16, 16)).ComputeHash());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void WrapAndDrop(Bitmap bitmap)
+        {
+            new ImageUtility(bitmap).Exif.ToString();
+            new ImageUtility((Bitmap)null).ToString();
+        }
+
+        [Fact]
+        public void CollectedWrappersLeaveCallersBitmapUsable()
+        {
+            var bitmap = new Bitmap(Photo);
+
+            WrapAndDrop(bitmap);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            Assert.Equal(160, bitmap.Width);
         }
     }
 }
