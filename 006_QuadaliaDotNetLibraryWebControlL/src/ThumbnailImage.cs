@@ -114,20 +114,25 @@ namespace Quadalia.DotNetLibrary.WebControlLibrary
             get { return "~/" + ThumbnailRootDirectory + "/" + InterpolationMode.ToString() + "/" + ThumbnailWidth + "x" + ThumbnailHeight + "/"; }
         }
 
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (!string.IsNullOrEmpty(SourceImagePath) && string.IsNullOrEmpty(ThumbnailFilename))
+            {
+                // The generated filename is stored back into ViewState before it is saved, so a
+                // GUID name stays the same across postbacks instead of producing a new file each
+                // time.
+                if (UseOriginalFilename)
+                    ThumbnailFilename = Path.GetFileName(SourceImagePath);
+                else
+                    ThumbnailFilename = Guid.NewGuid().ToString().Replace("-", "") + Path.GetExtension(SourceImagePath);
+            }
+        }
+
         protected override void Render(HtmlTextWriter writer)
         {
             if (!string.IsNullOrEmpty(SourceImagePath))
             {
-                if (string.IsNullOrEmpty(ThumbnailFilename))
-                {
-                    if (UseOriginalFilename)
-                        ThumbnailFilename = Path.GetFileName(SourceImagePath);
-                    else
-                        ThumbnailFilename = Guid.NewGuid().ToString().Replace("-", "") + Path.GetExtension(SourceImagePath);
-                }
-
-                // The generated filename is stored back into ViewState, so a GUID name stays the
-                // same across postbacks instead of producing a new file each time.
                 ImageUrl = ThumbnailPath + ThumbnailFilename;
                 string thumbPath = HttpContext.Current.Server.MapPath(ImageUrl);
 

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Hosting;
 using System.Xml.Linq;
@@ -21,11 +23,32 @@ namespace Quadalia.DotNetLibrary.Tests
             return (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", applicationDirectory);
         }
 
-        public string Render(string page)
+        public string Render(string page, string postData = null)
         {
             var output = new StringWriter();
-            HttpRuntime.ProcessRequest(new SimpleWorkerRequest(page, "", output));
+            HttpRuntime.ProcessRequest(postData == null ? new SimpleWorkerRequest(page, "", output) : new PostRequest(page, postData, output));
             return output.ToString();
+        }
+
+        private class PostRequest : SimpleWorkerRequest
+        {
+            private readonly byte[] _body;
+
+            public PostRequest(string page, string postData, TextWriter output) : base(page, "", output)
+            {
+                _body = Encoding.ASCII.GetBytes(postData);
+            }
+
+            public override string GetHttpVerbName() { return "POST"; }
+            public override byte[] GetPreloadedEntityBody() { return _body; }
+            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (index == HeaderContentType) return "application/x-www-form-urlencoded";
+                if (index == HeaderContentLength) return _body.Length.ToString();
+                return base.GetKnownRequestHeader(index);
+            }
         }
 
         public void ConfigureApplication(string defaultConfigDirectory, string configDirectory)
@@ -61,6 +84,27 @@ namespace Quadalia.DotNetLibrary.Tests
             File.SetLastWriteTimeUtc(thumbnail, made);
             host.Render("Thumb.aspx");
             Assert.Equal(made, File.GetLastWriteTimeUtc(thumbnail));
+        }
+
+        [Fact]
+        public void ThumbnailImageKeepsGeneratedNameOnPostBack()
+        {
+            string application = NewDirectory();
+            File.WriteAllText(Path.Combine(application, "Post.aspx"),
+                "<%@ Page Language=\"C#\" %>\n" +
+                "<%@ Register TagPrefix=\"q\" Namespace=\"Quadalia.DotNetLibrary.WebControlLibrary\" Assembly=\"Quadalia.DotNetLibrary.WebControlLibrary\" %>\n" +
+                "<form runat=\"server\"><q:ThumbnailImage ID=\"Thumbnail\" runat=\"server\" SourceImagePath=\"" + ImageUtilityTests.Photo + "\" " +
+                "UseOriginalFilename=\"false\" /></form>\n");
+            PageHost host = PageHost.Create(application);
+
+            string first = host.Render("Post.aspx");
+            string viewState = Regex.Match(first, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            string second = host.Render("Post.aspx", "__VIEWSTATE=" + Uri.EscapeDataString(viewState));
+
+            string src = Regex.Match(first, "src=\"(thumbnails/Default/100x100/[0-9a-f]{32}\\.jpg)\"").Groups[1].Value;
+            Assert.NotEmpty(src);
+            Assert.Contains("src=\"" + src + "\"", second);
+            Assert.Single(Directory.GetFiles(Path.Combine(application, "thumbnails", "Default", "100x100")));
         }
 
         [Fact]
