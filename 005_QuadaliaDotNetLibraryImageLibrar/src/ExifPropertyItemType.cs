@@ -38,12 +38,12 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         /// <summary>
         /// bytes
         /// </summary>
-        ArrayOfBytesOfAnyDataType = 6,
+        ArrayOfBytesOfAnyDataType = 7,
 
         /// <summary>
         /// Four bytes
         /// </summary>
-        ArrayOfSignedLongInt32 = 7,
+        ArrayOfSignedLongInt32 = 9,
 
         /// <summary>
         /// Eight bytes 

@@ -442,8 +442,8 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
     public enum ExifPropertyItemType
     {
         /// <summary>
-        /// Numbers follow the EXIF item type codes reported by PropertyItem.Type. The gap between 7
-        /// and 0x0A is intentional, since the codes in between are not listed.
+        /// Numbers follow the EXIF item type codes reported by PropertyItem.Type. Codes 6 and 8,
+        /// signed bytes and shorts, are not listed.
         /// </summary>
         NotSpecified = 0,
         ArrayOfBytes = 1,
@@ -455,8 +455,8 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         /// GetExifRationalValue.
         /// </summary>
         ArrayOfPairsOfUnsignedLongInt32 = 5,
-        ArrayOfBytesOfAnyDataType = 6,
-        ArrayOfSignedLongInt32 = 7,
+        ArrayOfBytesOfAnyDataType = 7,
+        ArrayOfSignedLongInt32 = 9,
         ArrayOfPairsOfSignedLongInt32 = 0x0A
     }
 

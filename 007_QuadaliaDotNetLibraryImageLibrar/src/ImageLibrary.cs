@@ -69,48 +69,59 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             string latRef = GetExifStringValue(ExifProperty.GPSLatitudeRef);
             // Only the first character of the reference string is parsed. Enum.Parse is
             // case-sensitive here and throws ArgumentException when that character names no
-            // GPSReference member.
-            GPSReference latitudeRef = (GPSReference) Enum.Parse(typeof (GPSReference), latRef.Substring(0, 1));
-            // Three rationals in order: degrees, minutes, seconds. For example, 51/1, 30/1 and
-            // 1234/100 give 51, 30 and 12.34.
-            ExifRational[] latitudeSegs = GetExifRationalValue(ExifProperty.GPSLatitude);
-            // Degrees and minutes are truncated to whole numbers, so 305/10 minutes becomes 30 and
-            // the half minute is lost. Only the seconds keep their fraction.
-            int latDegrees = (int) latitudeSegs[0].ToDecimal();
-            int latMinutes = (int) latitudeSegs[1].ToDecimal();
-            decimal latSeconds = latitudeSegs[2].ToDecimal();
-            _gpsData.Latitude = new GPSPosition(latDegrees, latMinutes, latSeconds, latitudeRef);
+            // GPSReference member. Without the tag Latitude stays null.
+            if (latRef != null)
+            {
+                GPSReference latitudeRef = (GPSReference) Enum.Parse(typeof (GPSReference), latRef.Substring(0, 1));
+                // Three rationals in order: degrees, minutes, seconds. For example, 51/1, 30/1 and
+                // 1234/100 give 51, 30 and 12.34.
+                ExifRational[] latitudeSegs = GetExifRationalValue(ExifProperty.GPSLatitude);
+                // Degrees and minutes are truncated to whole numbers, so 305/10 minutes becomes 30 and
+                // the half minute is lost. Only the seconds keep their fraction.
+                int latDegrees = (int) latitudeSegs[0].ToDecimal();
+                int latMinutes = (int) latitudeSegs[1].ToDecimal();
+                decimal latSeconds = latitudeSegs[2].ToDecimal();
+                _gpsData.Latitude = new GPSPosition(latDegrees, latMinutes, latSeconds, latitudeRef);
+            }
 
             // longitude:
             string longRef = GetExifStringValue(ExifProperty.GPSLongitudeRef);
-            GPSReference longitudeRef = (GPSReference)Enum.Parse(typeof(GPSReference), longRef.Substring(0, 1));
-            ExifRational[] longitudeSegs = GetExifRationalValue(ExifProperty.GPSLongitude);
-            int longDegrees = (int)longitudeSegs[0].ToDecimal();
-            int longMinutes = (int)longitudeSegs[1].ToDecimal();
-            decimal longSeconds = longitudeSegs[2].ToDecimal();
-            _gpsData.Longitude = new GPSPosition(longDegrees, longMinutes, longSeconds, longitudeRef);
+            if (longRef != null)
+            {
+                GPSReference longitudeRef = (GPSReference)Enum.Parse(typeof(GPSReference), longRef.Substring(0, 1));
+                ExifRational[] longitudeSegs = GetExifRationalValue(ExifProperty.GPSLongitude);
+                int longDegrees = (int)longitudeSegs[0].ToDecimal();
+                int longMinutes = (int)longitudeSegs[1].ToDecimal();
+                decimal longSeconds = longitudeSegs[2].ToDecimal();
+                _gpsData.Longitude = new GPSPosition(longDegrees, longMinutes, longSeconds, longitudeRef);
+            }
 
             // altitude reference:
             byte[] altRef = GetExifBytesValue(ExifProperty.GPSAltitudeRef);
             // Only the first byte is inspected. 0 means above sea level, 1 means below, and any
-            // other value is stored as Unspecified.
-            switch (altRef[0])
+            // other value is stored as Unspecified. Without the tag AltitudeRef keeps its default.
+            if (altRef != null)
             {
-                case 0:
-                    _gpsData.AltitudeRef = GPSAltitudeRef.AboveSeaLevel;
-                    break;
-                case 1:
-                    _gpsData.AltitudeRef = GPSAltitudeRef.BelowSeaLevel;
-                    break;
-                default:
-                    _gpsData.AltitudeRef = GPSAltitudeRef.Unspecified;
-                    break;
+                switch (altRef[0])
+                {
+                    case 0:
+                        _gpsData.AltitudeRef = GPSAltitudeRef.AboveSeaLevel;
+                        break;
+                    case 1:
+                        _gpsData.AltitudeRef = GPSAltitudeRef.BelowSeaLevel;
+                        break;
+                    default:
+                        _gpsData.AltitudeRef = GPSAltitudeRef.Unspecified;
+                        break;
+                }
             }
             
             // altitude:
             ExifRational[] alt = GetExifRationalValue(ExifProperty.GPSAltitude);
-            // Only the first rational is used, and any further values are ignored.
-            _gpsData.Altitude = alt[0].ToDecimal();
+            // Only the first rational is used, and any further values are ignored. Without the
+            // tag Altitude stays 0.
+            if (alt != null)
+                _gpsData.Altitude = alt[0].ToDecimal();
 
             // satellites:
             _gpsData.Satellites = GetExifStringValue(ExifProperty.GPSSatellites);
@@ -291,8 +302,12 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         {
             if (PropertyExists(property))
             {
-                Byte[] b = _bitmap.GetPropertyItem((int)property).Value;
-                // Only the first four bytes are read. Any further values are ignored.
+                PropertyItem p = _bitmap.GetPropertyItem((int)property);
+                Byte[] b = p.Value;
+                // Only the first value is read: two bytes for a SHORT-typed tag, which such tags as
+                // ImageWidth may be, and four bytes otherwise. Any further values are ignored.
+                if (p.Type == (short)ExifPropertyItemType.ArrayOfUnsignedShortInt16)
+                    return BitConverter.ToUInt16(b, 0);
                 return BitConverter.ToInt32(b, 0);
             }
             return null;
@@ -344,9 +359,11 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // are replaced, and exactly nine characters, from the space through the seconds, are
             // kept after it.
             string date = dateString.Substring(0, pos).Replace(":", "-") + dateString.Substring(pos, 9);
-            // Digits that fit the pattern but not the calendar, such as month 13, make
-            // DateTime.Parse throw FormatException.
-            return DateTime.Parse(date, CultureInfo.InvariantCulture);
+            // Digits that fit the pattern but not the calendar, such as month 13 or the all-zero
+            // date of a camera without a set clock, give null.
+            DateTime result;
+            if (!DateTime.TryParse(date, CultureInfo.InvariantCulture, DateTimeStyles.None, out result)) return null;
+            return result;
         }
 
         /// <summary>
@@ -490,20 +507,27 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         /// The horizontal resolution, in dots per unit specified by <see cref="Exif.ResolutionUnit"/>.
         /// </summary>
         /// <value>Property value.</value>
-        public ExifRational XResolution
+        public ExifRational? XResolution
         {
-            // Index 0 of a null array throws NullReferenceException when the tag is absent. Only
-            // the first rational is returned.
-            get { return this.GetExifRationalValue(ExifProperty.XResolution)[0]; }
+            // Null when the tag is absent. Only the first rational is returned.
+            get
+            {
+                ExifRational[] xResolution = this.GetExifRationalValue(ExifProperty.XResolution);
+                return xResolution == null ? (ExifRational?)null : xResolution[0];
+            }
         }
 
         /// <summary>
         /// The vertical resolution, in dots per unit specified by <see cref="Exif.ResolutionUnit"/>.
         /// </summary>
         /// <value>Property value.</value>
-        public ExifRational YResolution
+        public ExifRational? YResolution
         {
-            get { return this.GetExifRationalValue(ExifProperty.YResolution)[0]; }
+            get
+            {
+                ExifRational[] yResolution = this.GetExifRationalValue(ExifProperty.YResolution);
+                return yResolution == null ? (ExifRational?)null : yResolution[0];
+            }
         }
 
         /// <summary>
@@ -861,10 +885,11 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             if (!string.IsNullOrEmpty(thumbnailDirectory) && !Directory.Exists(thumbnailDirectory))
                 Directory.CreateDirectory(thumbnailDirectory);
 
-            Image image = CreateThumbnail(sourceFilePath, width, height, interpolationMode);
-            // Always encoded as JPEG, whatever extension the target path has.
-            image.Save(thumbnailFilePath, ImageFormat.Jpeg);
-            image.Dispose();
+            using (Image image = CreateThumbnail(sourceFilePath, width, height, interpolationMode))
+            {
+                // Always encoded as JPEG, whatever extension the target path has.
+                image.Save(thumbnailFilePath, ImageFormat.Jpeg);
+            }
         }
 
         /// <summary>Creates a thumbnail version of a source image and returns the resulting object.</summary>
@@ -889,37 +914,42 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // Image.FromFile keeps the source file locked until the image is disposed. The cast
             // throws InvalidCastException for images that are not bitmaps, such as metafiles.
             Bitmap image = (Bitmap)Image.FromFile(sourceFilePath);
+            try
+            {
+                float ratio1, ratio2, ratioMax;
+                // Float division, so a zero width or height gives an infinite ratio rather than an
+                // exception at this point.
+                ratio1 = (float)image.Width / (float)width;
+                ratio2 = (float)image.Height / (float)height;
+                // Dividing by the larger ratio makes both sides fit the box. For example, 4000x3000
+                // into 200x200 gives ratios 20 and 15, so the result is 200x150.
+                ratioMax = Math.Max(ratio1, ratio2);
 
-            float ratio1, ratio2, ratioMax;
-            // Float division, so a zero width or height gives an infinite ratio rather than an
-            // exception at this point.
-            ratio1 = (float)image.Width / (float)width;
-            ratio2 = (float)image.Height / (float)height;
-            // Dividing by the larger ratio makes both sides fit the box. For example, 4000x3000
-            // into 200x200 gives ratios 20 and 15, so the result is 200x150.
-            ratioMax = Math.Max(ratio1, ratio2);
+                // Don't Enlarge!
+                if (ratioMax < 1)
+                    ratioMax = 1;
 
-            // Don't Enlarge!
-            if (ratioMax < 1)
-                ratioMax = 1;
+                // The rounded size becomes the canvas size. A source smaller than the box is copied at
+                // its own size.
+                int iWidth = (int)Math.Round(image.Width / ratioMax, 0);
+                int iHeight = (int)Math.Round(image.Height / ratioMax, 0);
+                
+                Bitmap returnBitmap = new Bitmap(iWidth, iHeight);
+                Graphics thumbnailGraph = Graphics.FromImage(returnBitmap);
+                thumbnailGraph.InterpolationMode = interpolationMode;
+                // The drawn height is derived from the width with integer arithmetic. For example, 200
+                // * 3000 / 4000 = 150. It can differ by a pixel from the rounded iHeight.
+                thumbnailGraph.DrawImage(image, new Rectangle(0, 0, iWidth, Convert.ToInt32(iWidth * image.Height / image.Width)));
 
-            // The rounded size becomes the canvas size. A source smaller than the box is copied at
-            // its own size.
-            int iWidth = (int)Math.Round(image.Width / ratioMax, 0);
-            int iHeight = (int)Math.Round(image.Height / ratioMax, 0);
-            
-            Bitmap returnBitmap = new Bitmap(iWidth, iHeight);
-            Graphics thumbnailGraph = Graphics.FromImage(returnBitmap);
-            thumbnailGraph.InterpolationMode = interpolationMode;
-            // The drawn height is derived from the width with integer arithmetic. For example, 200
-            // * 3000 / 4000 = 150. It can differ by a pixel from the rounded iHeight.
-            thumbnailGraph.DrawImage(image, new Rectangle(0, 0, iWidth, Convert.ToInt32(iWidth * image.Height / image.Width)));
-
-            // Disposing the source releases the file lock taken by FromFile. The returned bitmap
-            // belongs to the caller.
-            image.Dispose();
-            thumbnailGraph.Dispose();
-            return returnBitmap;
+                thumbnailGraph.Dispose();
+                return returnBitmap;
+            }
+            finally
+            {
+                // Disposing the source, even when sizing or drawing throws, releases the file lock
+                // taken by FromFile. The returned bitmap belongs to the caller.
+                image.Dispose();
+            }
         }
 
         /// <summary>

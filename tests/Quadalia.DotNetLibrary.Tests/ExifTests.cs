@@ -12,7 +12,8 @@ namespace Quadalia.DotNetLibrary.Tests
         [Fact]
         public void ReadsCameraTagsFromPhoto()
         {
-            Exif exif = new ImageUtility(ImageUtilityTests.Photo).Exif;
+            var imageUtility = new ImageUtility(ImageUtilityTests.Photo);
+            Exif exif = imageUtility.Exif;
 
             Assert.Equal("Quadalia", exif.Make);
             Assert.Equal("TestCam 1", exif.Model);
@@ -21,6 +22,7 @@ namespace Quadalia.DotNetLibrary.Tests
             Assert.Equal(TiffResolutionUnit.Inches, exif.ResolutionUnit);
             Assert.Equal(new DateTime(2008, 7, 14, 13, 45, 9), exif.DateTimeOriginal);
             Assert.Equal(ExifColorSpace.sRGB, exif.ColorSpace);
+            Assert.Equal(ExifPropertyItemType.ArrayOfBytesOfAnyDataType, (ExifPropertyItemType)imageUtility.Bitmap.GetPropertyItem((int)ExifProperty.ExifVersion).Type);
         }
 
         [Fact]
