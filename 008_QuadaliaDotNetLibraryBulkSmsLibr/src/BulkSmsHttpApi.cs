@@ -123,7 +123,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
 
 
             if (sendSmsInfo.DataCodingAlphabet != DataCodingAlphabetOption.Default)
-                data.Append("&dca=" + sendSmsInfo.DataCodingAlphabet.ToString());
+                data.Append("&dca=" + sendSmsInfo.DataCodingAlphabet.ToString().Substring(3).ToLowerInvariant());
 
             if (sendSmsInfo.WantReport)
                 data.Append("&want_report=1");
@@ -151,7 +151,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
                 data.Append("&strip_dup_recipients=1");
 
             if (sendSmsInfo.StopDupId!=null)
-                data.Append("&stop_dup_recipients=" + sendSmsInfo.StopDupId);
+                data.Append("&stop_dup_id=" + sendSmsInfo.StopDupId);
 
             if (sendSmsInfo.SendTime != null)
             {

@@ -14,8 +14,8 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
     }
 
     /// <summary>
-    /// Only non-Default members are sent, and they are sent by name, not number, so renaming a
-    /// member changes the dca value on the wire.
+    /// Only non-Default members are sent, by name without the Dca prefix and in lower case (7bit,
+    /// 8bit, 16bit), so renaming a member changes the dca value on the wire.
     /// </summary>
     public enum DataCodingAlphabetOption
     {
@@ -261,16 +261,12 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
         }
 
         /// <summary>
-        /// Hash is taken from the full encoded request, so it throws on incomplete info and can
-        /// change after a build of a long message updates MaxConcatenatedMessageParts.
+        /// Hash is the instance's identity, as Equals is, so it needs no complete request and does
+        /// not change while the info is edited or built.
         /// </summary>
         public override int GetHashCode()
         {
-            // Password and every option take part, so two instances hash equal only when they
-            // would produce the same request text.
-            string _hashingCode = BulkSmsHttpApi.GetPostData(this);
-            return _hashingCode.GetHashCode();
-
+            return base.GetHashCode();
         }
 
     }

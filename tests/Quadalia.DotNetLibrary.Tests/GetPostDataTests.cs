@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Quadalia.DotNetLibrary.BulkSmsLibrary;
 using Xunit;
 
@@ -29,8 +30,8 @@ namespace Quadalia.DotNetLibrary.Tests
             info.GroupIds.Add(12);
 
             Assert.Equal("username=user+name&password=p%26ss&message=Hello+world&msisdn=27712345678,447700900123" +
-                "&sender=Quadalia&msg_class=0&dca=Dca16Bit&want_report=1&routing_group=3&source_id=src+1&repliable=0" +
-                "&strip_dup_recipients=1&stop_dup_recipients=42&send_time=2006-10-23 09:31:20&scheduling_description=later+on",
+                "&sender=Quadalia&msg_class=0&dca=16bit&want_report=1&routing_group=3&source_id=src+1&repliable=0" +
+                "&strip_dup_recipients=1&stop_dup_id=42&send_time=2006-10-23 09:31:20&scheduling_description=later+on",
                 BulkSmsHttpApi.GetPostData(info));
         }
 
@@ -52,6 +53,21 @@ namespace Quadalia.DotNetLibrary.Tests
             var info = Minimal(new string('a', 320));
             Assert.EndsWith("&allow_concat_text_sms=1&concat_text_sms_max_parts=3", BulkSmsHttpApi.GetPostData(info));
             Assert.Equal(3, info.MaxConcatenatedMessageParts);
+        }
+
+        [Fact]
+        public void InfoIsFoundInHashSetWhileFilledInAndBuilt()
+        {
+            var info = new SendSmsInfo();
+            var set = new HashSet<SendSmsInfo> { info };
+
+            info.UserName = "user";
+            info.Password = "secret";
+            info.Message = new string('a', 320);
+            info.Recipients.Add("123");
+            BulkSmsHttpApi.GetPostData(info);
+
+            Assert.Contains(info, set);
         }
 
         [Fact]
