@@ -100,9 +100,18 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
             SqlConnection connection = this.NewConnection;
             SqlCommand command = new SqlCommand(cmdText, connection);
             connection.Open();
-            // CloseConnection ties the connection's lifetime to the reader, so the caller must
-            // close or dispose the reader to release it.
-            return command.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                // CloseConnection ties the connection's lifetime to the reader, so the caller must
+                // close or dispose the reader to release it.
+                return command.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                // No reader exists to close the connection when the command fails.
+                connection.Close();
+                throw;
+            }
         }
 
         internal string[] ReturnListOfNames(string cmdText)

@@ -108,8 +108,11 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
 				// Only a line that holds GO alone, in any case, ends a batch; "GO 5" or GO
 				// followed by a comment is passed to the server as text.
 				if (String.Compare(line.Trim(), "GO", StringComparison.OrdinalIgnoreCase) == 0)
-				{ // Execute the command we've built
-					_sqlDataWrapper.ExecuteTransactionalSqlCommand(transaction, sql.ToString());
+				{ // Execute the command we've built, unless nothing came before this GO
+					if (sql.Length > 0)
+					{
+						_sqlDataWrapper.ExecuteTransactionalSqlCommand(transaction, sql.ToString());
+					}
 
 					// Reset the string builder
 					sql = new StringBuilder();

@@ -70,9 +70,18 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
 			var cmd = CreateCommand(commandText, commandType, parameters);
 
 			cmd.Connection.Open();
-			// CloseConnection ties the connection to the reader, so disposing the reader also
-			// closes the connection.
-			return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+			try
+			{
+				// CloseConnection ties the connection to the reader, so disposing the reader also
+				// closes the connection.
+				return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+			}
+			catch
+			{
+				// No reader exists to close the connection when the command fails.
+				cmd.Connection.Close();
+				throw;
+			}
 		}
 
 		public XDocument ExecuteXmlReader(string commandText, CommandType commandType)
@@ -179,9 +188,16 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
 			// CreateCommand has already done this conversion; running it again changes nothing.
 			ConvertParametersToDbNull(cmd);
 
-			cmd.Connection.Open();
-			// The connection is not closed here and stays open after the call.
-			return cmd.ExecuteScalar();
+			try
+			{
+				cmd.Connection.Open();
+				return cmd.ExecuteScalar();
+			}
+			finally
+			{
+				// The connection is closed even when the command throws.
+				cmd.Connection.Close();
+			}
 		}
 
 		private void ConvertParametersToDbNull(SqlCommand cmd)

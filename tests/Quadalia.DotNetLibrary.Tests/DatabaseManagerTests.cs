@@ -186,7 +186,7 @@ namespace Quadalia.DotNetLibrary.Tests
         public void SqlDataWrapperRunsScalarXmlAndProcedures()
         {
             NewDatabase("wrapper");
-            var wrapper = new SqlDataWrapper(SqlServerFixture.ConnectionString("wrapper"));
+            var wrapper = new SqlDataWrapper(SqlServerFixture.ConnectionString("wrapper") + ";Max Pool Size=1;Connect Timeout=5");
             const string roles = "SELECT [name] FROM sys.database_principals WHERE [type]='R' AND [is_fixed_role]=0 FOR XML RAW, ROOT('roles')";
 
             Assert.Equal("master", wrapper.ExecuteScalar("SELECT [Name] FROM [sys].[sysdatabases]", CommandType.Text, null));
