@@ -122,9 +122,19 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
             SqlConnection connection = NewConnection;
             SqlCommand command = new SqlCommand(cmdText, connection);
             connection.Open();
-            // CloseConnection ties the connection's lifetime to the reader, so disposing the
-            // reader also closes the connection.
-            return command.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                // CloseConnection ties the connection's lifetime to the reader, so disposing the
+                // reader also closes the connection.
+                return command.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                // No reader exists to close the connection when the command fails.
+                command.Dispose();
+                connection.Close();
+                throw;
+            }
         }
 
         /// <summary>

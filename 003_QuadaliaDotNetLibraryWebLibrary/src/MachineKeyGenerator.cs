@@ -31,10 +31,12 @@ namespace Quadalia.DotNetLibrary.WebLibrary
 
 		private static string CreateKey(int numBytes)
 		{
-			RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
-			byte[] buff = new byte[numBytes];
-			rng.GetBytes(buff);
-			return BytesToHexString(buff);
+			using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+			{
+				byte[] buff = new byte[numBytes];
+				rng.GetBytes(buff);
+				return BytesToHexString(buff);
+			}
 		}
 
 		/// <summary>
