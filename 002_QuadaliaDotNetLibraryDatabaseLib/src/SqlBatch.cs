@@ -117,8 +117,11 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
                 // ends a batch; "GO 5" or GO followed by a comment is sent as SQL.
                 if (String.Compare(line.Trim(), "GO", StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                    // Two GO lines in a row send an empty batch.
-                    ExecuteSqlCommand(connection, transaction, cmdText.ToString());
+                    // A GO with nothing before it, such as a second GO in a row, sends nothing.
+                    if (cmdText.Length > 0)
+                    {
+                        ExecuteSqlCommand(connection, transaction, cmdText.ToString());
+                    }
                     cmdText = new StringBuilder();
                 }
                 else
