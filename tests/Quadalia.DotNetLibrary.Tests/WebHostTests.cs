@@ -64,16 +64,22 @@ namespace Quadalia.DotNetLibrary.Tests
             return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         }
 
+        /// <summary>Writes Thumb.aspx with a ThumbnailImage of the photo in a form, and hosts it.</summary>
+        private static PageHost HostThumbnailPage(string application, string attributes)
+        {
+            File.WriteAllText(Path.Combine(application, "Thumb.aspx"),
+                "<%@ Page Language=\"C#\" %>\n" +
+                "<%@ Register TagPrefix=\"q\" Namespace=\"Quadalia.DotNetLibrary.WebControlLibrary\" Assembly=\"Quadalia.DotNetLibrary.WebControlLibrary\" %>\n" +
+                "<form runat=\"server\"><q:ThumbnailImage ID=\"Thumbnail\" runat=\"server\" SourceImagePath=\"" + ImageUtilityTests.Photo + "\" " +
+                attributes + " /></form>\n");
+            return PageHost.Create(application);
+        }
+
         [Fact]
         public void ThumbnailImageRendersImgAndMakesThumbnailOnce()
         {
             string application = NewDirectory();
-            File.WriteAllText(Path.Combine(application, "Thumb.aspx"),
-                "<%@ Page Language=\"C#\" %>\n" +
-                "<%@ Register TagPrefix=\"q\" Namespace=\"Quadalia.DotNetLibrary.WebControlLibrary\" Assembly=\"Quadalia.DotNetLibrary.WebControlLibrary\" %>\n" +
-                "<q:ThumbnailImage ID=\"Thumbnail\" runat=\"server\" SourceImagePath=\"" + ImageUtilityTests.Photo + "\" " +
-                "ThumbnailWidth=\"80\" ThumbnailHeight=\"80\" InterpolationMode=\"HighQualityBicubic\" />\n");
-            PageHost host = PageHost.Create(application);
+            PageHost host = HostThumbnailPage(application, "ThumbnailWidth=\"80\" ThumbnailHeight=\"80\" InterpolationMode=\"HighQualityBicubic\"");
 
             Assert.Contains("src=\"thumbnails/HighQualityBicubic/80x80/photo.jpg\"", host.Render("Thumb.aspx"));
 
@@ -90,16 +96,11 @@ namespace Quadalia.DotNetLibrary.Tests
         public void ThumbnailImageKeepsGeneratedNameOnPostBack()
         {
             string application = NewDirectory();
-            File.WriteAllText(Path.Combine(application, "Post.aspx"),
-                "<%@ Page Language=\"C#\" %>\n" +
-                "<%@ Register TagPrefix=\"q\" Namespace=\"Quadalia.DotNetLibrary.WebControlLibrary\" Assembly=\"Quadalia.DotNetLibrary.WebControlLibrary\" %>\n" +
-                "<form runat=\"server\"><q:ThumbnailImage ID=\"Thumbnail\" runat=\"server\" SourceImagePath=\"" + ImageUtilityTests.Photo + "\" " +
-                "UseOriginalFilename=\"false\" /></form>\n");
-            PageHost host = PageHost.Create(application);
+            PageHost host = HostThumbnailPage(application, "UseOriginalFilename=\"false\"");
 
-            string first = host.Render("Post.aspx");
+            string first = host.Render("Thumb.aspx");
             string viewState = Regex.Match(first, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
-            string second = host.Render("Post.aspx", "__VIEWSTATE=" + Uri.EscapeDataString(viewState));
+            string second = host.Render("Thumb.aspx", "__VIEWSTATE=" + Uri.EscapeDataString(viewState));
 
             string src = Regex.Match(first, "src=\"(thumbnails/Default/100x100/[0-9a-f]{32}\\.jpg)\"").Groups[1].Value;
             Assert.NotEmpty(src);
