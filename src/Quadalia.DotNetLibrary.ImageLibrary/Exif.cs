@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Globalization;
+using Quadalia.DotNetLibrary.ProtocolLibrary.GPS;
 
 namespace Quadalia.DotNetLibrary.ImageLibrary
 {
@@ -14,7 +16,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
     {
         private Bitmap _bitmap;
         private int[] _propertyIdList;
-        private Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSData _gpsData;
+        private GPSData _gpsData;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="T:Exif"/> class to read the EXIF data from an image supplied as a <see cref="T:Bitmap"/>.
@@ -46,7 +48,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         /// </summary>
         private void ReadGpsTagData()
         {
-            _gpsData = new Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSData();
+            _gpsData = new GPSData();
 
             _gpsData.VersionId = this.GetExifBytesValue(ExifProperty.GPSVersionId);
 
@@ -56,25 +58,25 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // and an empty string throws from Substring. Without the tag Latitude stays null.
             if (latitudeRef != null)
             {
-                var latitudeReference = (Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference)Enum.Parse(typeof(Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference), latitudeRef.Substring(0, 1));
+                var latitudeReference = (GPSReference)Enum.Parse(typeof(GPSReference), latitudeRef.Substring(0, 1));
                 var latitude = this.GetExifRationalValue(ExifProperty.GPSLatitude);
                 // Degrees and minutes are truncated to whole numbers while seconds keep their
                 // fraction; for 51/1, 30/1, 2550/100 this gives 51, 30 and 25.5.
                 int latDegrees = (int)latitude[0].ToDecimal();
                 int latMinutes = (int)latitude[1].ToDecimal();
                 decimal latSeconds = latitude[2].ToDecimal();
-                _gpsData.Latitude = new Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSPosition(latDegrees, latMinutes, latSeconds, latitudeReference);
+                _gpsData.Latitude = new GPSPosition(latDegrees, latMinutes, latSeconds, latitudeReference);
             }
 
             string longitudeRef = this.GetExifStringValue(ExifProperty.GPSLongitudeRef);
             if (longitudeRef != null)
             {
-                var longitudeReference = (Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference)Enum.Parse(typeof(Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSReference), longitudeRef.Substring(0, 1));
+                var longitudeReference = (GPSReference)Enum.Parse(typeof(GPSReference), longitudeRef.Substring(0, 1));
                 var longitude = this.GetExifRationalValue(ExifProperty.GPSLongitude);
                 int longDegrees = (int)longitude[0].ToDecimal();
                 int longMinutes = (int)longitude[1].ToDecimal();
                 decimal longSeconds = longitude[2].ToDecimal();
-                _gpsData.Longitude = new Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSPosition(longDegrees, longMinutes, longSeconds, longitudeReference);
+                _gpsData.Longitude = new GPSPosition(longDegrees, longMinutes, longSeconds, longitudeReference);
             }
 
             var altitudeRef = this.GetExifBytesValue(ExifProperty.GPSAltitudeRef);
@@ -85,13 +87,13 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
                 switch (altitudeRef[0])
                 {
                     case 0:
-                        _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.SeaLevelOrAbove;
+                        _gpsData.AltitudeRef = GPSAltitudeRef.SeaLevelOrAbove;
                         break;
                     case 1:
-                        _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.BelowSeaLevel;
+                        _gpsData.AltitudeRef = GPSAltitudeRef.BelowSeaLevel;
                         break;
                     default:
-                        _gpsData.AltitudeRef = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSAltitudeRef.Other;
+                        _gpsData.AltitudeRef = GPSAltitudeRef.Other;
                         break;
                 }
             }
@@ -106,7 +108,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
 
             _gpsData.Satellites = this.GetExifStringValue(ExifProperty.GPSSatellites);
 
-            _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.Other;
+            _gpsData.Status = GPSStatus.Other;
             string status = this.GetExifStringValue(ExifProperty.GPSStatus);
             if (!string.IsNullOrEmpty(status))
             {
@@ -114,23 +116,23 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
                 // to Other, and so does a missing or empty tag.
                 switch (status.ToUpperInvariant())
                 {
-                    case "A": _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.InProgress; break;
-                    case "V": _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.Interoperability; break;
-                    default: _gpsData.Status = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSStatus.Other; break;
+                    case "A": _gpsData.Status = GPSStatus.InProgress; break;
+                    case "V": _gpsData.Status = GPSStatus.Interoperability; break;
+                    default: _gpsData.Status = GPSStatus.Other; break;
                 }
             }
 
             var measureMode = this.GetExifStringValue(ExifProperty.GPSMeasureMode);
-            _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.Other;
+            _gpsData.MeasureMode = GPSMeasureMode.Other;
             if (!string.IsNullOrEmpty(measureMode))
             {
                 // Measure mode is compared as the exact string, so only "2" and "3" are recognised
                 // and anything else non-empty becomes Other.
                 switch (measureMode)
                 {
-                    case "2": _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.TwoDimensional; break;
-                    case "3": _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.ThreeDimensional; break;
-                    default: _gpsData.MeasureMode = Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSMeasureMode.Other; break;
+                    case "2": _gpsData.MeasureMode = GPSMeasureMode.TwoDimensional; break;
+                    case "3": _gpsData.MeasureMode = GPSMeasureMode.ThreeDimensional; break;
+                    default: _gpsData.MeasureMode = GPSMeasureMode.Other; break;
                 }
             }
 
@@ -239,7 +241,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
                 return null;
             }
             byte[] bytes = propertyItem.Value;
-            var shorts = new System.Collections.Generic.List<short>();
+            var shorts = new List<short>();
             // Whole two-byte values are taken; an odd trailing byte is ignored and an empty value
             // gives an empty array.
             for (int offset = 0; offset <= bytes.Length - 2; offset += 2)
@@ -278,7 +280,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             if (this.PropertyExists(property))
             {
                 byte[] bytes = _bitmap.GetPropertyItem((int)property).Value;
-                var rationals = new System.Collections.Generic.List<ExifRational>();
+                var rationals = new List<ExifRational>();
                 // Each rational is eight bytes, numerator then denominator as signed 32-bit
                 // values; a trailing partial group is ignored.
                 for (int offset = 0; offset <= bytes.Length - 8; offset += 8)
@@ -314,11 +316,11 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // The date colons become dashes so DateTime.Parse reads it; "2008:07:14 13:45:09"
             // becomes "2008-07-14 13:45:09", where the time part is the space plus eight
             // characters taken after the first space.
-            var dateString2 = dateString.Substring(0, pos).Replace(":", "-") + dateString.Substring(pos, 9);
+            var isoDateString = dateString.Substring(0, pos).Replace(":", "-") + dateString.Substring(pos, 9);
             // Digits that fit the pattern but not the calendar, such as the all-zero date that a
             // camera without a set clock writes, give null.
             DateTime date;
-            if (!DateTime.TryParse(dateString2, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            if (!DateTime.TryParse(isoDateString, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
             {
                 return null;
             }
@@ -804,7 +806,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         /// Gets the <see cref="T:GPSData"/> stored in the EXIF data
         /// </summary>
         /// <value>The GPSData value.</value>
-        public Quadalia.DotNetLibrary.ProtocolLibrary.GPS.GPSData GPSData
+        public GPSData GPSData
         {
             get { return _gpsData; }
         }
@@ -858,7 +860,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         {
             // Throws DivideByZeroException when the denominator is zero; for 72/1 the result is
             // 72.
-            return ((decimal)_numerator / (decimal)_denominator);
+            return ((decimal)_numerator / _denominator);
         }
 
         /// <summary>

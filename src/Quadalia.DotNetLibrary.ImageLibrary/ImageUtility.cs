@@ -184,8 +184,8 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // The larger of the two ratios is the scale that fits the image inside width by height
             // with its aspect ratio kept; a 4000x3000 image into 200x200 gives ratios 20 and 15,
             // so the scale is 20 and the result is 200x150.
-            float widthRatio = (float)this.Bitmap.Width / (float)width;
-            float heightRatio = (float)this.Bitmap.Height / (float)height;
+            float widthRatio = (float)this.Bitmap.Width / width;
+            float heightRatio = (float)this.Bitmap.Height / height;
             float maxRatio = Math.Max(widthRatio, heightRatio);
 
             // Clamping to 1 keeps images smaller than the box at their own size instead of
@@ -204,7 +204,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // differ by a pixel from newHeight; for 4000x3000 at width 200 it is 600000/4000 =
             // 150.
             graphic.DrawImage(Bitmap, new Rectangle(0, 0, newWidth,
-                Convert.ToInt32(newWidth * Bitmap.Height / Bitmap.Width)));
+                newWidth * Bitmap.Height / Bitmap.Width));
             graphic.Dispose();
 
             return thumbnailBitmap;
@@ -222,9 +222,8 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // contents.
             this.Bitmap.Save(stream, ImageFormat.Jpeg);
 
-            var curfile = stream.ToArray(); // convert to byte array for hashing
             var hash = new SHA1Managed();
-            return hash.ComputeHash(curfile);
+            return hash.ComputeHash(stream.ToArray());
         }
 
         /// <summary>
