@@ -22,16 +22,16 @@ namespace Quadalia.DotNetLibrary.WebLibrary
 		{
 			String fileName;
 			String destFile;
-			foreach (String fileUrl in Directory.GetFiles(defaultConfigDirectory, "*.config"))
+			foreach (String sourceFile in Directory.GetFiles(defaultConfigDirectory, "*.config"))
 			{
-				fileName = Path.GetFileName(fileUrl);
+				fileName = Path.GetFileName(sourceFile);
 				// Joined with a backslash, so configDirectory should not already end in one.
 				destFile = configDirectory + "\\" + fileName;
 
 				// Existing files are skipped, so customised configuration is never overwritten.
 				if (!File.Exists(destFile))
 				{
-					File.Copy(fileUrl, destFile, false);
+					File.Copy(sourceFile, destFile, false);
 				}
 			}
 		}
