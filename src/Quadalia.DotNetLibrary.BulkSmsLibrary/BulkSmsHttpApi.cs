@@ -24,11 +24,11 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
         public static SendSmsStatus SendSms(SendSmsInfo sendSmsInfo)
         {
             // Each call builds a new wrapper; no connection state is kept between sends.
-            Uri myUri = new Uri(System.Configuration.ConfigurationManager.AppSettings["BulkSmsHttpApiUrl"] ?? url);
+            Uri uri = new Uri(System.Configuration.ConfigurationManager.AppSettings["BulkSmsHttpApiUrl"] ?? url);
 
-            HttpWrapper post = new HttpWrapper(myUri);
+            HttpWrapper httpWrapper = new HttpWrapper(uri);
 
-            string receivedText = post.Post(GetPostData(sendSmsInfo));
+            string receivedText = httpWrapper.Post(GetPostData(sendSmsInfo));
 
             // Expected reply has three bar-separated fields: code, description and batch id.
             string[] data = receivedText.Split('|');
@@ -83,7 +83,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
                 // Recipients take priority; GroupIds are not sent when both are filled.
                 string msisdn = "";
 
-                foreach (string str in sendSmsInfo.Recipients)
+                foreach (string recipient in sendSmsInfo.Recipients)
                 {
                     if (msisdn.Length > 0)
                         msisdn += ",";
@@ -91,7 +91,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
                     // Remove all not digit charachter.
                     // Of some cause they get confused when there are spaces or + marks.
                     // "27712345678" is in international format without the + mark
-                    msisdn += Regex.Replace(str, @"\D", "");
+                    msisdn += Regex.Replace(recipient, @"\D", "");
 
                 }
 
@@ -101,13 +101,13 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
             {
                 string dest_group_id = "";
 
-                foreach (int i in sendSmsInfo.GroupIds)
+                foreach (int groupId in sendSmsInfo.GroupIds)
                 {
                     if (dest_group_id.Length > 0)
                         dest_group_id += ",";
 
                     // Invariant culture keeps the ids as plain digits, e.g. "12,34".
-                    dest_group_id += i.ToString(CultureInfo.InvariantCulture);
+                    dest_group_id += groupId.ToString(CultureInfo.InvariantCulture);
                     
                 }
                 

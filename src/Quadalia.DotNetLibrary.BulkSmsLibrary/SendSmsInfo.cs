@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Security.Cryptography;
 namespace Quadalia.DotNetLibrary.BulkSmsLibrary
 {
     /// <summary>
