@@ -116,7 +116,7 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
 
         internal string[] ReturnListOfNames(string cmdText)
         {
-            System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+            List<string> names = new List<string>();
 
             using (SqlDataReader reader = this.ExecuteReader(cmdText))
             {

@@ -100,13 +100,11 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
 		{
 			var cmd = CreateCommand(commandText, commandType, parameters);
 
-			var sc = cmd.Connection;
-			using (sc)
+			using (cmd.Connection)
 			{
 				cmd.Connection.Open();
 
-				var reader = cmd.ExecuteXmlReader();
-				using (reader)
+				using (var reader = cmd.ExecuteXmlReader())
 				{
 					// Check for empty XML reader and return null
 					if (reader.MoveToContent() == XmlNodeType.None)
