@@ -37,25 +37,25 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
         "&message=" + HttpUtility.UrlEncode(sendSmsInfo.Message));
       if (sendSmsInfo.Recipients.Count > 0)
       {
-        string tmp = "";
+        string msisdn = "";
         foreach (string recipient in sendSmsInfo.Recipients)
         {
-          if (tmp.Length > 0)
-            tmp += ",";
-          tmp += HttpUtility.UrlEncode(recipient);
+          if (msisdn.Length > 0)
+            msisdn += ",";
+          msisdn += HttpUtility.UrlEncode(recipient);
         }
-        sb.Append("&msisdn=" + tmp);
+        sb.Append("&msisdn=" + msisdn);
       }
       else
       {
-        string tmp = "";
+        string destGroupIds = "";
         foreach (int sendGroupId in sendSmsInfo.GroupIds)
         {
-          if (tmp.Length > 0)
-            tmp += ",";
-          tmp += sendGroupId.ToString(CultureInfo.InvariantCulture);
+          if (destGroupIds.Length > 0)
+            destGroupIds += ",";
+          destGroupIds += sendGroupId.ToString(CultureInfo.InvariantCulture);
         }
-        sb.Append("&dest_group_id=" + tmp);
+        sb.Append("&dest_group_id=" + destGroupIds);
       }
       if (!string.IsNullOrEmpty(sendSmsInfo.Sender))
         sb.Append("&sender=" + HttpUtility.UrlEncode(sendSmsInfo.Sender));
@@ -108,26 +108,25 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
       Uri uri = new Uri(url);
       HttpWrapper httpWrapper =
         new HttpWrapper(uri);
-      string rsp = httpWrapper.Post(sb.ToString());
-      string rspText = rsp;
-      string[] tmps = rspText.Split('|');
+      string receivedText = httpWrapper.Post(sb.ToString());
+      string[] data = receivedText.Split('|');
       if (
-        tmps.Length == 3 &&
-        tmps[2] != "\n")
+        data.Length == 3 &&
+        data[2] != "\n")
       {
         return
           new SendSmsStatus(
-            int.Parse(tmps[0], CultureInfo.InvariantCulture),
-            tmps[1],
-            int.Parse(tmps[2], CultureInfo.InvariantCulture)
+            int.Parse(data[0], CultureInfo.InvariantCulture),
+            data[1],
+            int.Parse(data[2], CultureInfo.InvariantCulture)
           );
       }
-      else if (tmps.Length == 3)
+      else if (data.Length == 3)
       {
         return
           new SendSmsStatus(
-            int.Parse(tmps[0], CultureInfo.InvariantCulture),
-            tmps[1]
+            int.Parse(data[0], CultureInfo.InvariantCulture),
+            data[1]
           );
       }
       else
@@ -135,7 +134,7 @@ namespace Quadalia.DotNetLibrary.BulkSmsLibrary
         return
           new SendSmsStatus(
             -1,
-            rsp
+            receivedText
           );
       }
     }
