@@ -114,9 +114,8 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
 
             // The name is sent as a parameter, so it needs no bracket escaping, only trimming.
             loginName = loginName.Trim();
-            string cmdText = String.Format(CultureInfo.InvariantCulture, "sp_addsrvRoleMember");
 
-            SqlCommand command = new SqlCommand(cmdText);
+            SqlCommand command = new SqlCommand("sp_addsrvRoleMember");
             command.CommandType = CommandType.StoredProcedure;
             command.Parameters.Add(new SqlParameter("@loginame", loginName));
             // Example: FixedServerRole.SecurityAdmin is sent as "SECURITYADMIN".

@@ -88,9 +88,8 @@ namespace Quadalia.DotNetLibrary.DatabaseLibrary
             // here.
             roleName = roleName.Trim();
             memberName = memberName.Trim();
-            string cmdText = String.Format(CultureInfo.InvariantCulture, "sp_addRoleMember");
 
-            SqlCommand command = new SqlCommand(cmdText);
+            SqlCommand command = new SqlCommand("sp_addRoleMember");
             command.CommandType = CommandType.StoredProcedure;
             command.Parameters.Add(new SqlParameter("@rolename", roleName));
             command.Parameters.Add(new SqlParameter("@membername", memberName));
