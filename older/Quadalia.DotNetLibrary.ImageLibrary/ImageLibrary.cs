@@ -99,19 +99,19 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // altitude reference:
             byte[] altRef = GetExifBytesValue(ExifProperty.GPSAltitudeRef);
             // Only the first byte is inspected. 0 means above sea level, 1 means below, and any
-            // other value is stored as Unspecified. Without the tag AltitudeRef keeps its default.
+            // other value is stored as Other. Without the tag AltitudeRef keeps its default.
             if (altRef != null)
             {
                 switch (altRef[0])
                 {
                     case 0:
-                        _gpsData.AltitudeRef = GPSAltitudeRef.AboveSeaLevel;
+                        _gpsData.AltitudeRef = GPSAltitudeRef.SeaLevelOrAbove;
                         break;
                     case 1:
                         _gpsData.AltitudeRef = GPSAltitudeRef.BelowSeaLevel;
                         break;
                     default:
-                        _gpsData.AltitudeRef = GPSAltitudeRef.Unspecified;
+                        _gpsData.AltitudeRef = GPSAltitudeRef.Other;
                         break;
                 }
             }
@@ -129,20 +129,20 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             // status:
             string status = GetExifStringValue(ExifProperty.GPSStatus);
             // When the tag is absent or empty, Status is left at its default rather than set to
-            // Unspecified.
+            // Other.
             if (!String.IsNullOrEmpty(status))
             {
                 // The comparison ignores case, so "a" and "A" both mean measurement in progress.
                 switch (status.ToUpperInvariant())
                 {
                     case "A":
-                        _gpsData.Status = GPSStatus.MeasurementInProgress;
+                        _gpsData.Status = GPSStatus.InProgress;
                         break;
                     case "V":
-                        _gpsData.Status = GPSStatus.MeasurementInterrupted;
+                        _gpsData.Status = GPSStatus.Interoperability;
                         break;
                     default:
-                        _gpsData.Status = GPSStatus.Unspecified;
+                        _gpsData.Status = GPSStatus.Other;
                         break;
                 }
             }
@@ -152,7 +152,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             if (!String.IsNullOrEmpty(measureMode))
             {
                 // Compared as an exact string. Anything other than "2" or "3", including padded
-                // text, maps to Unknown.
+                // text, maps to Other.
                 switch (measureMode)
                 {
                     case "2":
@@ -162,7 +162,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
                         _gpsData.MeasureMode = GPSMeasureMode.ThreeDimensional;
                         break;
                     default:
-                        _gpsData.MeasureMode = GPSMeasureMode.Unknown;
+                        _gpsData.MeasureMode = GPSMeasureMode.Other;
                         break;
                 }
             }
@@ -784,7 +784,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
 
                 // No range check is made, so a stored value outside 0 to 8 becomes an unnamed
                 // ExifExposureProgram value.
-                return (ExifExposureProgram)(Int16)exposureProgram;
+                return (ExifExposureProgram)exposureProgram;
             }
         }
 
@@ -836,7 +836,7 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
         {
             // Uses decimal division, so a zero denominator throws DivideByZeroException. For
             // example, 1234/100 gives 12.34.
-            return (Decimal)this._numerator / (Decimal)this._denominator;
+            return (Decimal)this._numerator / this._denominator;
         }
 
         public override string ToString()
@@ -916,30 +916,30 @@ namespace Quadalia.DotNetLibrary.ImageLibrary
             Bitmap image = (Bitmap)Image.FromFile(sourceFilePath);
             try
             {
-                float ratio1, ratio2, ratioMax;
+                float widthRatio, heightRatio, maxRatio;
                 // Float division, so a zero width or height gives an infinite ratio rather than an
                 // exception at this point.
-                ratio1 = (float)image.Width / (float)width;
-                ratio2 = (float)image.Height / (float)height;
+                widthRatio = (float)image.Width / width;
+                heightRatio = (float)image.Height / height;
                 // Dividing by the larger ratio makes both sides fit the box. For example, 4000x3000
                 // into 200x200 gives ratios 20 and 15, so the result is 200x150.
-                ratioMax = Math.Max(ratio1, ratio2);
+                maxRatio = Math.Max(widthRatio, heightRatio);
 
                 // Don't Enlarge!
-                if (ratioMax < 1)
-                    ratioMax = 1;
+                if (maxRatio < 1)
+                    maxRatio = 1;
 
                 // The rounded size becomes the canvas size. A source smaller than the box is copied at
                 // its own size.
-                int iWidth = (int)Math.Round(image.Width / ratioMax, 0);
-                int iHeight = (int)Math.Round(image.Height / ratioMax, 0);
+                int newWidth = (int)Math.Round(image.Width / maxRatio, 0);
+                int newHeight = (int)Math.Round(image.Height / maxRatio, 0);
                 
-                Bitmap returnBitmap = new Bitmap(iWidth, iHeight);
+                Bitmap returnBitmap = new Bitmap(newWidth, newHeight);
                 Graphics thumbnailGraph = Graphics.FromImage(returnBitmap);
                 thumbnailGraph.InterpolationMode = interpolationMode;
                 // The drawn height is derived from the width with integer arithmetic. For example, 200
-                // * 3000 / 4000 = 150. It can differ by a pixel from the rounded iHeight.
-                thumbnailGraph.DrawImage(image, new Rectangle(0, 0, iWidth, Convert.ToInt32(iWidth * image.Height / image.Width)));
+                // * 3000 / 4000 = 150. It can differ by a pixel from the rounded newHeight.
+                thumbnailGraph.DrawImage(image, new Rectangle(0, 0, newWidth, newWidth * image.Height / image.Width));
 
                 thumbnailGraph.Dispose();
                 return returnBitmap;
