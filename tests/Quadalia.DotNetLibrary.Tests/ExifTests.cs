@@ -65,7 +65,7 @@ namespace Quadalia.DotNetLibrary.Tests
             item.Len = item.Value.Length;
             bitmap.SetPropertyItem(item);
             item.Id = (int)ExifProperty.ImageWidth;
-            item.Type = 3;
+            item.Type = (short)ExifPropertyItemType.ArrayOfUnsignedShortInt16;
             item.Value = BitConverter.GetBytes((ushort)40000);
             item.Len = 2;
             bitmap.SetPropertyItem(item);
